@@ -163,6 +163,7 @@ public partial class Menus : MonoBehaviour {
 		
 		WWW Call = new WWW("http://games.example/System/"+App.SystemName+"/PrizeClaimed.php",Form);
 		yield return Call;
+		if(string.IsNullOrEmpty(Call.error)) {DataLoaded(Call.text.Split(','));} else {RequestFailed();}
     }
     
 	public virtual void RequestFailed() {} // do nothing

@@ -1,0 +1,50 @@
+using UnityEngine;
+using Array = UnityScript.Lang.Array;
+
+// The game's own behaviour beside Menus: the receivers of the messages that Menus sends it.
+[System.Serializable]
+public class Game : MonoBehaviour
+{
+	public int PrizeCurrency = 100;
+
+	// The opponent's match prefix, which primes the first cards of the match.
+	[System.NonSerialized]
+	public static Array OpponentPrefix = new Array();
+
+	// The game opens in mode 0, which fades the screen in.
+	public virtual void Start()
+	{
+		Menus.Menu.BeginGame(0);
+	}
+	public virtual void MatchPrefixOpponent(Array Prefix)
+	{
+		OpponentPrefix = Prefix;
+	}
+	public virtual void ShowStore()
+	{
+		Menus.Menu.Sho("Store");
+	}
+	public virtual void PrizeClaimed(bool FirstPrize)
+	{
+		AddCurrency(PrizeCurrency);
+	}
+	public virtual void AddCurrency(int Amount)
+	{
+		Saver.Set("Currency", Saver.GetInt("Currency") + Amount);
+		Saver.Save();
+	}
+	public virtual void AddGems(int Amount)
+	{
+		Saver.Set("Gems", Saver.GetInt("Gems") + Amount);
+		Saver.Save();
+	}
+	public virtual void GainedLevel(int Level)
+	{
+		Menus.Menu.Popup(Loc.L("LevelUp"), Loc.L("Level") + " " + Level);
+	}
+	// The game over menu's buttons are the rematch buttons.
+	public virtual void GameOverWasPressed(string Name)
+	{
+		Menus.Menu.RematchWasPressed(Name);
+	}
+}
