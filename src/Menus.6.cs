@@ -77,9 +77,10 @@ public partial class Menus : MonoBehaviour
 		if(RealtimeMultiplayer()) PlayGamesPlatform.Instance.RealTime.LeaveRoom();
 	}
 	// The message StartMatch parses as a real match: mode, database id (none in a real-time match),
-	// escaped name, seed, then the match prefix.
+	// escaped name, seed, then the match prefix. StartMatch takes the larger seed as its negation,
+	// so the seed goes negated and both players end with the same one.
 	public virtual string GameCenterGenerateSyncData()
 	{
-		return NextMode + ",0," + WWW.EscapeURL(PlayerName) + "," + RandomSeed + ",,,," + MatchPrefix;
+		return NextMode + ",0," + WWW.EscapeURL(PlayerName) + "," + -RandomSeed + ",,,," + MatchPrefix;
 	}
 }

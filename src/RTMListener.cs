@@ -17,7 +17,6 @@ public class RTMListener : RealTimeMultiplayerListener
 	public void OnRealTimeMessageReceived(bool IsReliable, string SenderId, byte[] Data)
 	{
 		string[] Parts = Encoding.UTF8.GetString(Data).Split(new char[] { '|' }, 3);
-		GameObject Target = GameObject.Find(Parts[0]);
-		if (Target != null) Target.SendMessage(Parts[1], Parts[2]);
+		GameObject.Find(Parts[0]).SendMessage(Parts[1], Parts[2]);
 	}
 }
