@@ -19,7 +19,7 @@ public static class Scene
 		Texture(Popup, "PopupImage");
 		Text(Popup, "PopupHeadText");
 		Text(Popup, "PopupText");
-		Holder(Popup, "PopupZero", false);
+		Texture(Holder(Popup, "PopupZero", false), "Popup1 B Close");
 		Transform One = Holder(Popup, "PopupOne", false);
 		Texture(One, "Popup1 B");
 		Text(One, "Popup1Text");
