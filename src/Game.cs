@@ -40,7 +40,7 @@ public class Game : MonoBehaviour
 	}
 	public virtual void GainedLevel(int Level)
 	{
-		Menus.Menu.Popup(Loc.L("LevelUp"), Loc.L("Level") + " " + Level);
+		Menus.Menu.Popup1(Loc.L("LevelUp"), Loc.L("Level") + " " + Level, "GainedLevel");
 	}
 	// The game over menu's buttons are the rematch buttons.
 	public virtual void GameOverWasPressed(string Name)

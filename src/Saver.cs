@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
-// Values kept across starts, in a file of the device's data folder. Set changes the value at once;
-// Save writes them all.
+// Values kept across starts, in a file of the device's data folder. Set changes the value and writes
+// the file at once, as the game may stop at any time after it; Save writes them all.
 public static class Saver
 {
 	static Dictionary<string, string> Values;
@@ -32,7 +32,7 @@ public static class Saver
 	public static int GetInt(string Key) { int n; return int.TryParse(Get(Key), out n) ? n : 0; }
 	public static bool GetBoolean(string Key) { return Get(Key) == "1" || Get(Key).ToLower() == "true"; }
 	public static DateTime GetDate(string Key) { DateTime d; return DateTime.TryParse(Get(Key), out d) ? d : DateTime.MinValue; }
-	public static void Set(string Key, string Value) { All[Key] = Value.Replace("\n", " "); }
+	public static void Set(string Key, string Value) { All[Key] = Value.Replace("\n", " "); Save(); }
 	public static void Set(string Key, int Value) { Set(Key, Value.ToString()); }
 	public static void Save()
 	{
