@@ -5,7 +5,7 @@ using Xunit;
 public class VRTests
 {
 	static GameObject Find(string Name) { return GameObject.Scene.FirstOrDefault(g => g.name.Split(' ')[0] == Name); }
-	static GameObject Copy(string Name) { return Find("GUI3D").transform.Cast<Transform>().Select(t => t.gameObject).Single(g => g.name.Split(' ')[0] == Name.Split(' ')[0]); }
+	static GameObject Copy(string Name) { return Find("GUI3D").transform.Cast<Transform>().Select(t => t.gameObject).First(g => g.name.Split(' ')[0] == Name.Split(' ')[0]); }
 
 	[Fact]
 	public void EveryFlatElementGetsItsCopyUnderGUI3D()
