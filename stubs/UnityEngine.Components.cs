@@ -20,7 +20,6 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 
 		public IEnumerator GetEnumerator() { return Children.ToList().GetEnumerator(); }
-		public int childCount { get { return Children.Count; } }
 		public Transform Find(string Name) { return Children.FirstOrDefault(c => c.name == Name); }
 
 		// A new parent keeps the world position, rotation and scale, as the engine does.
@@ -72,7 +71,6 @@ namespace UnityEngine
 		Color[] Pixels;
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; Pixels = new Color[width * height]; }
 		public void SetPixel(int x, int y, Color c) { Pixels[y * width + x] = c; }
-		public Color GetPixel(int x, int y) { return Pixels[y * width + x]; }
 		public void Apply() { }
 	}
 

@@ -26,7 +26,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static Touch[] touches = new Touch[0];
-		public static int touchCount { get { return touches.Length; } }
 		public static Vector3 mousePosition;
 		public static bool mouseButton;
 		static bool MouseButtonLastFrame;
