@@ -200,6 +200,7 @@ namespace UnityEngine
 			Input.touches = new Touch[0];
 			Input.inputString = string.Empty;
 			Input.mouseButton = false;
+			Input.JoystickNames = new string[0];
 			AudioListener.volume = 1f;
 		}
 
