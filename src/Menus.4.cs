@@ -25,8 +25,6 @@ public partial class Menus : MonoBehaviour
 		Parents = (GameObject[])ParentsArray.ToBuiltin(typeof(GameObject));
 		Buttons = (GameObject[])ButtonsArray.ToBuiltin(typeof(GameObject));
 		OriginalState = (bool[])States.ToBuiltin(typeof(bool));
-		OriginalMenuNames = new string[ck.Length];
-		for(int i = 0; i < ck.Length; i++) OriginalMenuNames[i] = ck[i].name;
 		GUITextures = (GUITexture[])GUITexturesArray.ToBuiltin(typeof(GUITexture));
 		GUITexts = (GUIText[])GUITextsArray.ToBuiltin(typeof(GUIText));
 		GUITextureParents = (GameObject[])TextureParents.ToBuiltin(typeof(GameObject));
