@@ -1,10 +1,11 @@
 // The host: does the engine's part (loads the scene, runs frames) and turns lines of standard input
 // into the host's input, printing after each line the menus shown with their texts, what the
-// engine logged and which URLs were opened.
+// engine logged, which URLs were opened and which sounds played.
 using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class Program
@@ -60,6 +61,15 @@ public static class Program
 				else Camera.SendMessage(Message[0], Argument(Message[1]));
 				Engine.Frame();
 				break;
+			case "call":
+				string[] Call = Rest.Split(new[] { ' ' }, 2);
+				MethodInfo Static = typeof(Menus).GetMethods(BindingFlags.Public | BindingFlags.Static).FirstOrDefault(m => m.Name == Call[0] && m.GetParameters().Length == Call.Length - 1);
+				if (Static == null) { Console.WriteLine("no static call " + Rest); break; }
+				object[] Args = Call.Length == 1 ? null : new[] { Convert.ChangeType(Argument(Call[1]), Static.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+				object Returned = Static.Invoke(null, Args);
+				if (Static.ReturnType != typeof(void)) Console.WriteLine(Returned);
+				Engine.Frame();
+				break;
 			case "wait":
 				Engine.RunFor(float.Parse(Rest, CultureInfo.InvariantCulture));
 				break;
@@ -69,7 +79,7 @@ public static class Program
 				else { Headset.LookAt(Copy.transform.position); Engine.Frame(); }
 				break;
 			default:
-				Console.WriteLine("lines: tap [NAME] | type TEXT | send MESSAGE [ARG] | wait SECONDS | look NAME (with --vr)");
+				Console.WriteLine("lines: tap [NAME] | type TEXT | send MESSAGE [ARG] | call METHOD [ARG] | wait SECONDS | look NAME (with --vr)");
 				break;
 		}
 	}
@@ -118,8 +128,10 @@ public static class Program
 				}
 		foreach (string Entry in Engine.Log) Console.WriteLine("log: " + Entry);
 		foreach (string URL in Engine.OpenedURLs) Console.WriteLine("url: " + URL);
+		foreach (string Sound in Engine.Sounds) Console.WriteLine("sound: " + Sound);
 		Engine.Log.Clear();
 		Engine.OpenedURLs.Clear();
+		Engine.Sounds.Clear();
 	}
 
 	static bool IsIn(Transform t, Transform Menu)

@@ -166,7 +166,7 @@ public partial class Menus : MonoBehaviour {
 		if(string.IsNullOrEmpty(Call.error)) {DataLoaded(Call.text.Split(','));} else {RequestFailed();}
     }
     
-	public virtual void RequestFailed() {} // do nothing
+	public virtual void RequestFailed() {Menu.Hid("Loading");}
 	public virtual void DataLoaded(string[] data) {
 		Menu.Hid("Loading");
 		int code=int.Parse(data[0].ToString());

@@ -168,7 +168,12 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool isPlaying;
-		public void Play() { isPlaying = clip != null; }
+		// Records the clip played at the volume heard: its own times the listener's.
+		public void Play()
+		{
+			isPlaying = clip != null;
+			if (isPlaying) Engine.Sounds.Add(clip.name + " at volume " + (volume * AudioListener.volume).ToString("F2", System.Globalization.CultureInfo.InvariantCulture));
+		}
 	}
 
 	public static class AudioListener

@@ -127,10 +127,10 @@ namespace UnityEngine
 		public void AddField(string Name, int Value) { AddField(Name, Value.ToString()); }
 	}
 
-	// A blocking HTTP request: done when constructed. The standard http_proxy setting is honoured.
+	// A blocking HTTP request: done when constructed. The standard http_proxy setting, as it is then,
+	// is honoured.
 	public class WWW : YieldInstruction, IDisposable
 	{
-		static readonly HttpClient Client = MakeClient();
 		public string text = string.Empty, error;
 		public bool isDone;
 		static HttpClient MakeClient()
@@ -145,6 +145,7 @@ namespace UnityEngine
 		{
 			try
 			{
+				using HttpClient Client = MakeClient();
 				HttpResponseMessage r = Form == null ? Client.GetAsync(URL).Result : Client.PostAsync(URL, new FormUrlEncodedContent(Form.Fields)).Result;
 				text = r.Content.ReadAsStringAsync().Result;
 				if (!r.IsSuccessStatusCode) error = (int)r.StatusCode + " " + r.ReasonPhrase;

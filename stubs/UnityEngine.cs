@@ -103,13 +103,15 @@ namespace UnityEngine
 				MethodInfo m = Engine.FindMethod(b.GetType(), Method, Value);
 				if (m == null) continue;
 				Received = true;
-				object[] Args = m.GetParameters().Length == 0 ? new object[0] : new[] { Engine.Convert(Value, m.GetParameters()[0].ParameterType) };
 				try
 				{
+					object[] Args = m.GetParameters().Length == 0 ? new object[0] : new[] { Engine.Convert(Value, m.GetParameters()[0].ParameterType) };
 					object r = m.Invoke(b, Args);
 					if (r is IEnumerator e) b.StartCoroutine(e);
 				}
 				catch (TargetInvocationException x) { Debug.LogError(x.InnerException.ToString()); }
+				// An argument the method can't take is logged, as the engine does, and the game goes on.
+				catch (Exception x) when (x is FormatException || x is InvalidCastException) { Debug.LogError("SendMessage " + Method + ": " + x.Message); }
 			}
 			if (!Received && Options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + Method + " has no receiver!");
@@ -187,9 +189,10 @@ namespace UnityEngine
 
 	public static class Engine
 	{
-		// What the engine logged and which URLs were opened, for the host to show.
+		// What the engine logged, which URLs were opened and which sounds played, for the host to show.
 		public static List<string> Log = new List<string>();
 		public static List<string> OpenedURLs = new List<string>();
+		public static List<string> Sounds = new List<string>();
 
 		// Empties the scene and the input, for a new start in the same process.
 		public static void Reset()
@@ -197,6 +200,7 @@ namespace UnityEngine
 			GameObject.Scene.Clear();
 			Log.Clear();
 			OpenedURLs.Clear();
+			Sounds.Clear();
 			Input.touches = new Touch[0];
 			Input.inputString = string.Empty;
 			Input.mouseButton = false;

@@ -1,4 +1,6 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -53,6 +55,21 @@ public class OnlineTests
 		Saver.Set("LastPrize", DateTime.Now.AddSeconds(-3601).ToString());
 		L("send ClaimPrizeHit true");
 		Assert.Equal(200, Saver.GetInt("Currency"));
+	}
+
+	[Fact]
+	public void FailedClaimClosesTheLoadingScreen()
+	{
+		Fresh();
+		string Proxy = Environment.GetEnvironmentVariable("http_proxy");
+		TcpListener Closed = new TcpListener(IPAddress.Loopback, 0);
+		Closed.Start();
+		Environment.SetEnvironmentVariable("http_proxy", "http://" + Closed.LocalEndpoint);
+		Closed.Stop();
+		L("send ClaimPrizeHit true");
+		Environment.SetEnvironmentVariable("http_proxy", Proxy);
+		L("wait 1");
+		Assert.Equal((false, false, 0), (World.Shown("Loading"), World.Shown("Popup"), Saver.GetInt("Currency")));
 	}
 
 	[Fact]
