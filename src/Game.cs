@@ -42,6 +42,15 @@ public class Game : MonoBehaviour
 	{
 		Menus.Menu.Popup1(Loc.L("LevelUp"), Loc.L("Level") + " " + Level, "GainedLevel");
 	}
+	// With a friend or more, the achievement for adding one is done: kept, published and shown.
+	public virtual void AddFriends(int Friends)
+	{
+		if(Friends < 1) return;
+		System.Array.Find(App.Achievements, a => a.Name == "Friendly").Progress = 100;
+		Saver.Set("Achievement_Friendly", 100);
+		GetComponent<WrapperJS>().PublishingAchievement("Friendly,100");
+		Menus.AmazonHeroWidget();
+	}
 	// The game over menu's buttons are the rematch buttons.
 	public virtual void GameOverWasPressed(string Name)
 	{

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using UnityEngine;
@@ -98,6 +99,22 @@ public class OnlineTests
 		string U = Engine.OpenedURLs[^1];
 		Assert.StartsWith("mailto:?subject=Add%20me%20as%20a%20friend&body=", U);
 		Assert.Contains("%3A%20" + Saver.Get("code") + "%0A", U);
+	}
+
+	[Fact]
+	public void AddingAFriendCompletesTheFriendAchievement()
+	{
+		Fresh();
+		string Code = Saver.Get("code");
+		Fresh();
+		L("send Sho Friends");
+		L("tap FriendCodeBox");
+		L("type " + Code + "\\n");
+		L("tap FriendAdd");
+		L("send ShowAchievements");
+		Assert.Equal(new[] { "Achievement Friendly: 100" }, Engine.Log.Where(l => l.StartsWith("Achievement")));
+		World.Start(false, "Achievement_Friendly", Saver.Get("Achievement_Friendly"));
+		Assert.Equal(100, App.Achievements[2].Progress);
 	}
 
 	[Fact]
