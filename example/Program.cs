@@ -70,6 +70,10 @@ public static class Program
 				if (Static.ReturnType != typeof(void)) Console.WriteLine(Returned);
 				Engine.Frame();
 				break;
+			case "opponent":
+				if (!GooglePlayGames.PlayGamesPlatform.Instance.RealTime.PeerJoins()) Console.WriteLine("no room waiting");
+				Engine.Frame();
+				break;
 			case "wait":
 				Engine.RunFor(float.Parse(Rest, CultureInfo.InvariantCulture));
 				break;
@@ -79,7 +83,7 @@ public static class Program
 				else { Headset.LookAt(Copy.transform.position); Engine.Frame(); }
 				break;
 			default:
-				Console.WriteLine("lines: tap [NAME] | type TEXT | send MESSAGE [ARG] | call METHOD [ARG] | wait SECONDS | look NAME (with --vr)");
+				Console.WriteLine("lines: tap [NAME] | type TEXT | send MESSAGE [ARG] | call METHOD [ARG] | opponent | wait SECONDS | look NAME (with --vr)");
 				break;
 		}
 	}

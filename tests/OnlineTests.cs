@@ -172,7 +172,7 @@ public class OnlineTests
 	public void LosingFocusMidMatchCountsALoss()
 	{
 		Fresh();
-		L("send StartMatch 3,0,ANNA,150,,,,P1");
+		L("opponent");
 		L("wait 2");
 		Assert.True(Menus.GameServicesInRoom);
 		L("send OnApplicationFocus false");

@@ -114,7 +114,8 @@ public class PlatformTests
 	public void RealRematchComesBackAndBeginsTheSyncedMatch()
 	{
 		World.Start(false, "PlayerName", "ANNA_1");
-		World.Line("wait 3");
+		World.Line("opponent");
+		World.Line("wait 5");
 		Menus.NextMode = 61;
 		Menus.RandomSeed = -77;
 		World.Line("send RematchWasPressed GameOverRematch");
@@ -125,6 +126,26 @@ public class PlatformTests
 		World.Line("send GameCenterYouDisconnected");
 		World.Menu.GameCenterSend("Camera", "RematchDeniedByOpponent", "", true);
 		Assert.Equal(Loc.L("GO_PlayAgain"), World.Text("GameOverSpeech"));
+	}
+
+	[Fact]
+	public void JoinedRoomBeginsTheMatchAndANewRoomFollowsALeftOne()
+	{
+		World.Start();
+		World.Line("wait 2");
+		World.Line("send GameCenterMatchmakerFoundMatch x");
+		World.Line("wait 5");
+		Assert.False(Menus.FoundOpponent);
+		Menus.RandomSeed = -9;
+		World.Line("opponent");
+		World.Line("wait 5");
+		Assert.True(Menus.FoundOpponent && !Menus.IsSim && Menus.GameMode == 1 && Menus.RandomSeed == -9);
+		World.Line("send OnApplicationFocus false");
+		World.Line("wait 2");
+		Assert.Equal(0, Menus.GameMode);
+		World.Line("opponent");
+		World.Line("wait 5");
+		Assert.Equal(new[] { "Ad requested: end", "Ad requested: menu return", "Ad requested: end" }, Ads());
 	}
 
 	[Fact]
