@@ -260,7 +260,7 @@ public partial class Menus : MonoBehaviour
 					VRCrosshairParent.transform.rotation = Quaternion.RotateTowards(transform.rotation,CrosshairRotationLastFrame,31);
 					Ray AimRay = new Ray((OVRCameraLeft.position+OVRCameraRight.position)/2,VRCrosshairParent.transform.forward);
 					RaycastHit AimRayHit = new RaycastHit();
-					if(Physics.Raycast(AimRay,out AimRayHit,Mathf.Infinity) && RayHit.collider.gameObject.layer!=7)
+					if(Physics.Raycast(AimRay,out AimRayHit,Mathf.Infinity) && AimRayHit.collider.gameObject.layer!=7)
 					{
 						SiphDist = Vector3.Distance(transform.position,AimRayHit.point);
 						VRCrosshairParent.transform.localScale = Vector3.one*SiphDist;

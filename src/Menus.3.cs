@@ -49,7 +49,7 @@ public partial class Menus : MonoBehaviour {
 		int done=0;
 		int all=0;
 		foreach(AchievementClass a in App.Achievements) {done=(int)(done+a.Progress); all++;}
-		return done/(all*100);
+		return all==0?0:done/all;
 	}
       
 	// login
@@ -411,7 +411,6 @@ public partial class Menus : MonoBehaviour {
 				
 				if(UnityEngine.Random.Range(0.0f,1.0f)>0.5f) { // the player won
 					Gamer.GTW++;
-					Gamer.GTL++;
 					Gamer.GPo+=25;
 					Gamer.GSt++;
 					if(Gamer.GBS<Gamer.GSt) {Gamer.GBS=Gamer.GSt;}
@@ -452,25 +451,24 @@ public partial class Menus : MonoBehaviour {
 								} else {
 									var response = mResponse.GetResult();
 									Rank=response.GetScoresForPlayers()[0].GetScore().GetRank();
-								}
-							});
-						// if rank is better than points, submit the rank so in case they get a TON of points in one day
-						// they can still continue to level up (Hero Audio Coaster)
-						if(Rank>0 && Rank<Gamer.GPo) {
-							AGSLeaderboardsClient.SubmitScore(
-							GameCircleXP.XPLeaderboardID(), Rank,
-							(mResponse) => {
-								if(mResponse.IsError()) {
-									AGSLeaderboardScoresRequestError error = mResponse.GetError();
-									if(error.GetReason().Equals(AGSLeaderboardScoresRequestError.ErrorReason.INTERNAL_ERROR)) {
-										Debug.LogWarning("Cloud Save Error");
+									// if rank is better than points, submit the rank so in case they get a TON of points in one day
+									// they can still continue to level up (Hero Audio Coaster)
+									if(Rank>0 && Rank<Gamer.GPo) {
+										AGSLeaderboardsClient.SubmitScore(
+										GameCircleXP.XPLeaderboardID(), Rank,
+										(mResponse) => {
+											if(mResponse.IsError()) {
+												AGSLeaderboardScoresRequestError error = mResponse.GetError();
+												if(error.GetReason().Equals(AGSLeaderboardScoresRequestError.ErrorReason.INTERNAL_ERROR)) {
+													Debug.LogWarning("Cloud Save Error");
+												}
+											}
+										});
 									}
 								}
 							});
-						}
 					}
 				} else { // the player lost
-					Gamer.GTW++;
 					Gamer.GTL++;
 					Ranking=Ranking-3;
 					Place=60-UnityEngine.Random.Range(0,60-Ranking_AlternativeRank());

@@ -154,12 +154,15 @@ public class OnlineTests
 	public void ReportedSimMatchIsFoundByAnotherDevice()
 	{
 		Menus M = Fresh("PlayerName", "ANNA");
-		int Wins = Gamer.GTW, Ra = Gamer.GRa;
+		int Wins = Gamer.GTW, Losses = Gamer.GTL, Ra = Gamer.GRa;
 		L("send ReportYourSimData");
 		Assert.Equal(Wins, Gamer.GTW);
 		UnityEngine.Random.Source = new System.Random(0);
 		Report(77);
-		Assert.Equal((Wins + 1, Ra + 5), (Gamer.GTW, Gamer.GRa));
+		Assert.Equal((Wins + 1, Losses, Ra + 5), (Gamer.GTW, Gamer.GTL, Gamer.GRa));
+		UnityEngine.Random.Source = new System.Random(1);
+		Report(76); // a loss
+		Assert.Equal((Wins + 1, Losses + 1), (Gamer.GTW, Gamer.GTL));
 		Assert.Equal(("2.4", "2", ".5", "1.23"), (Menus.RoundToTenths(2.36f), Menus.RoundToTenths(2.04f), M.MultiplayerTrimValue(0.5f, 2), M.MultiplayerTrimValue(1.2345f, 2)));
 		Fresh();
 		L("send FindMatch 77");

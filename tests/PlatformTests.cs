@@ -78,7 +78,7 @@ public class PlatformTests
 	public void AchievementsRestoredCompletionAndAmazonWidget()
 	{
 		World.Start(false, "Achievement_First Match", "100", "Achievement_Winner", "50", "Achievement_Friendly", "100");
-		Assert.Equal(0, Menus.Completion());
+		Assert.Equal(83, Menus.Completion());
 		HeroWidgetServiceWrapper W = HeroWidgetServiceWrapper.Instance();
 		GroupedListHeroWidget Before = W.Shown;
 		Menus.AmazonHeroWidget();
@@ -91,7 +91,7 @@ public class PlatformTests
 		Assert.Equal("Win ten matches", E[1].SecondaryText);
 		Assert.EndsWith("/T2.jpg", E[1].Icon);
 		App.Achievements[1].Progress = 100;
-		Assert.Equal(1, Menus.Completion());
+		Assert.Equal(100, Menus.Completion());
 	}
 
 	[Fact]
