@@ -42,7 +42,7 @@ public partial class Menus : MonoBehaviour
 	}
 	// While it is the current entry, typed characters that Check allows go into Target up to
 	// MaxLength; Backspace takes one off and Enter ends the entry.
-	public virtual IEnumerator KeyboardEntry(GUIText Target, int MaxLength, CompilerGenerated.cg Check)
+	public virtual IEnumerator KeyboardEntry(GUIText Target, int MaxLength, Func<string, bool> Check)
 	{
 		int Entry = ++KeyboardEntries;
 		TargetText = Target;

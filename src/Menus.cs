@@ -671,7 +671,7 @@ public partial class Menus : MonoBehaviour
 	
 	private GUIText TargetText;
 	
-	private CompilerGenerated.cg CheckFunction;
+	private Func<string,bool> CheckFunction;
 	
 	private int MaxLength;
 	
