@@ -224,7 +224,7 @@ public partial class Menus : MonoBehaviour
 			//Aim Crosshair
 			if(GunsModulePresent  && !VRDot.activeInHierarchy && GunsCrosshairH1.enabled && GunsCrosshairH1.gameObject.activeInHierarchy)
 			{
-				float SiphDist = Vector3.Distance(transform.position,RayHit.point);
+				float HitDistance = Vector3.Distance(transform.position,RayHit.point);
 				VRCrosshairParent.SetActive(true);
 				if(!IsController || !VRGamepadAiming)
 				{
@@ -234,7 +234,7 @@ public partial class Menus : MonoBehaviour
 						VRCrosshairParent.transform.position = RayHit.point;
 						// Scaling the parent by the hit distance keeps the crosshair the same
 						// apparent size wherever it lands.
-						VRCrosshairParent.transform.localScale = Vector3.one*SiphDist;
+						VRCrosshairParent.transform.localScale = Vector3.one*HitDistance;
 						VRCrosshairH1.transform.localPosition = new Vector3(VRCrosshairH1.transform.localPosition.x,VRCrosshairH1.transform.localPosition.y,0);
 						VRCrosshairH2.transform.localPosition = new Vector3(VRCrosshairH2.transform.localPosition.x,VRCrosshairH2.transform.localPosition.y,0);
 						VRCrosshairV1.transform.localPosition = new Vector3(VRCrosshairV1.transform.localPosition.x,VRCrosshairV1.transform.localPosition.y,0);
@@ -242,10 +242,10 @@ public partial class Menus : MonoBehaviour
 						// Each arm is resized by 2 / distance^0.2 on top of its current scale.
 						// Example: at distance 32 the factor is 2 / 2 = 1, and nearer hits enlarge
 						// the arms.
-						VRCrosshairH1.transform.localScale = 2*VRCrosshairH1.transform.localScale/Mathf.Pow(SiphDist,0.2f);
-						VRCrosshairH2.transform.localScale = 2*VRCrosshairH2.transform.localScale/Mathf.Pow(SiphDist,0.2f);
-						VRCrosshairV1.transform.localScale = 2*VRCrosshairV1.transform.localScale/Mathf.Pow(SiphDist,0.2f);
-						VRCrosshairV2.transform.localScale = 2*VRCrosshairV2.transform.localScale/Mathf.Pow(SiphDist,0.2f);
+						VRCrosshairH1.transform.localScale = 2*VRCrosshairH1.transform.localScale/Mathf.Pow(HitDistance,0.2f);
+						VRCrosshairH2.transform.localScale = 2*VRCrosshairH2.transform.localScale/Mathf.Pow(HitDistance,0.2f);
+						VRCrosshairV1.transform.localScale = 2*VRCrosshairV1.transform.localScale/Mathf.Pow(HitDistance,0.2f);
+						VRCrosshairV2.transform.localScale = 2*VRCrosshairV2.transform.localScale/Mathf.Pow(HitDistance,0.2f);
 						VRCrosshairH1.renderer.sharedMaterial.mainTexture = VRCrosshairH;
 						VRCrosshairH2.renderer.sharedMaterial.mainTexture = VRCrosshairH;
 						VRCrosshairV1.renderer.sharedMaterial.mainTexture = VRCrosshairV;
@@ -262,8 +262,8 @@ public partial class Menus : MonoBehaviour
 					RaycastHit AimRayHit = new RaycastHit();
 					if(Physics.Raycast(AimRay,out AimRayHit,Mathf.Infinity) && AimRayHit.collider.gameObject.layer!=7)
 					{
-						SiphDist = Vector3.Distance(transform.position,AimRayHit.point);
-						VRCrosshairParent.transform.localScale = Vector3.one*SiphDist;
+						HitDistance = Vector3.Distance(transform.position,AimRayHit.point);
+						VRCrosshairParent.transform.localScale = Vector3.one*HitDistance;
 						VRCrosshairH1.transform.localPosition = new Vector3(VRCrosshairH1.transform.localPosition.x,VRCrosshairH1.transform.localPosition.y,0);
 						VRCrosshairH2.transform.localPosition = new Vector3(VRCrosshairH2.transform.localPosition.x,VRCrosshairH2.transform.localPosition.y,0);
 						VRCrosshairV1.transform.localPosition = new Vector3(VRCrosshairV1.transform.localPosition.x,VRCrosshairV1.transform.localPosition.y,0);
@@ -272,10 +272,10 @@ public partial class Menus : MonoBehaviour
 						VRCrosshairH2.transform.position += (AimRayHit.point-transform.position);
 						VRCrosshairV1.transform.position += (AimRayHit.point-transform.position);
 						VRCrosshairV2.transform.position += (AimRayHit.point-transform.position);
-						VRCrosshairH1.transform.localScale = 2*VRCrosshairH1.transform.localScale/Mathf.Pow(SiphDist,0.2f);
-						VRCrosshairH2.transform.localScale = 2*VRCrosshairH2.transform.localScale/Mathf.Pow(SiphDist,0.2f);
-						VRCrosshairV1.transform.localScale = 2*VRCrosshairV1.transform.localScale/Mathf.Pow(SiphDist,0.2f);
-						VRCrosshairV2.transform.localScale = 2*VRCrosshairV2.transform.localScale/Mathf.Pow(SiphDist,0.2f);
+						VRCrosshairH1.transform.localScale = 2*VRCrosshairH1.transform.localScale/Mathf.Pow(HitDistance,0.2f);
+						VRCrosshairH2.transform.localScale = 2*VRCrosshairH2.transform.localScale/Mathf.Pow(HitDistance,0.2f);
+						VRCrosshairV1.transform.localScale = 2*VRCrosshairV1.transform.localScale/Mathf.Pow(HitDistance,0.2f);
+						VRCrosshairV2.transform.localScale = 2*VRCrosshairV2.transform.localScale/Mathf.Pow(HitDistance,0.2f);
 						VRCrosshairH1.renderer.sharedMaterial.mainTexture = VRCrosshairH;
 						VRCrosshairH2.renderer.sharedMaterial.mainTexture = VRCrosshairH;
 						VRCrosshairV1.renderer.sharedMaterial.mainTexture = VRCrosshairV;

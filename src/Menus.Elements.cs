@@ -20,7 +20,7 @@ public partial class Menus : MonoBehaviour
 			MenusArray.Add(TheMenu.gameObject);
 			RecordElement(TheMenu, TheMenu.gameObject, States, TextureParents, TextParents);
 		}
-		ck = (GameObject[])MenusArray.ToBuiltin(typeof(GameObject));
+		MenuObjects = (GameObject[])MenusArray.ToBuiltin(typeof(GameObject));
 		Children = (GameObject[])ChildrenArray.ToBuiltin(typeof(GameObject));
 		Parents = (GameObject[])ParentsArray.ToBuiltin(typeof(GameObject));
 		Buttons = (GameObject[])ButtonsArray.ToBuiltin(typeof(GameObject));
@@ -36,7 +36,7 @@ public partial class Menus : MonoBehaviour
 		FirstMenuInitialization = false;
 		// The other initializers find their objects while the menus are still shown.
 		yield return null;
-		foreach(GameObject TheMenu in ck) TheMenu.SetActive(false);
+		foreach(GameObject TheMenu in MenuObjects) TheMenu.SetActive(false);
 	}
 	void RecordElement(Transform Element, GameObject TheMenu, Array States, Array TextureParents, Array TextParents)
 	{

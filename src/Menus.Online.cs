@@ -513,28 +513,28 @@ public partial class Menus : MonoBehaviour {
 	
 	public virtual void StartMatch(string Message) {
 		Array DataSplit=System.Text.RegularExpressions.Regex.Split(Message,",,,,");
-		Array OG=((string)DataSplit[0]).ToString().Split(","[0]); // this is to prime the first 25 cards in another players deck
+		Array MatchInfo=((string)DataSplit[0]).ToString().Split(","[0]); // this is to prime the first 25 cards in another players deck
 		
-		int TheNextMode=int.Parse((string)OG[0]);
-		OpponentDatabaseID=int.Parse((string)OG[1]);
+		int TheNextMode=int.Parse((string)MatchInfo[0]);
+		OpponentDatabaseID=int.Parse((string)MatchInfo[1]);
 		if(GameMode==0) {
-			OpponentName=WWW.UnEscapeURL(OG[2].ToString());
+			OpponentName=WWW.UnEscapeURL(MatchInfo[2].ToString());
 		}
-		int NodA=int.Parse((string)OG[3]);
+		int OpponentSeed=int.Parse((string)MatchInfo[3]);
 		
 		if(DataSplit.length>2) {
 			// this period is in simulation
 			IsSim=true; 
             MatchActionOpp=((string)DataSplit[2]).ToString();
             NextMode=TheNextMode;
-			RandomSeed=NodA*-1;
+			RandomSeed=OpponentSeed*-1;
 		} else {
 			// this is a real match
 			IsSim=false; 
 			
 			NextMode=Mathf.Clamp(NextMode,MinimumModeForMultiplayerSync,999);
 			if(Mathf.Clamp(TheNextMode,MinimumModeForMultiplayerSync,999)>NextMode) {NextMode=Mathf.Clamp(TheNextMode,MinimumModeForMultiplayerSync,999);}
-			if(Mathf.Abs(NodA)>Mathf.Abs(RandomSeed)) {RandomSeed=NodA*-1;}
+			if(Mathf.Abs(OpponentSeed)>Mathf.Abs(RandomSeed)) {RandomSeed=OpponentSeed*-1;}
 			
 			StopCoroutine("RetainRandomSeed");
 			StartCoroutine("RetainRandomSeed");
@@ -573,10 +573,10 @@ public partial class Menus : MonoBehaviour {
 	
 	public virtual string MultiplayerTrimValue(float Variable,int SpotsAfterDecimal) { // for inputting into post strings
 		float Mult=Mathf.Pow(10.0f,SpotsAfterDecimal);
-		float Mu2=Mathf.Pow(100.0f,SpotsAfterDecimal);
+		float MultSquared=Mathf.Pow(100.0f,SpotsAfterDecimal);
 		string Rounded=(Mathf.Round(Variable*Mult)/Mult).ToString("F"+SpotsAfterDecimal);
 		if(SpotsAfterDecimal!=0) {
-			if(Mathf.Round(Variable*Mult)/Mult==Mathf.Round(Variable*Mu2)/Mu2) {Rounded=Variable.ToString("F"+(SpotsAfterDecimal-1));}
+			if(Mathf.Round(Variable*Mult)/Mult==Mathf.Round(Variable*MultSquared)/MultSquared) {Rounded=Variable.ToString("F"+(SpotsAfterDecimal-1));}
 			if(Rounded.Substring(0,1)=="0") {Rounded=Rounded.Substring(1,Rounded.Length-1);}
 		}
 		return Rounded;

@@ -152,7 +152,7 @@ public partial class Menus : MonoBehaviour
 	
 	private Array MenusArray;
 	
-	private GameObject[] ck;
+	private GameObject[] MenuObjects;
 	
 	private Array ParentsArray;
 	
