@@ -21,11 +21,11 @@ public partial class Menus : MonoBehaviour
 			 
 				// Name tokens after the first that start with "B" mark the element as a button.
 				// Only those quads get a collider, so the gaze ray can hit them.
-				string[] Splits = Target.name.Split(" "[0]);
+				string[] Splits = Target.name.Split(' ');
 				if(Splits.Length>1)//Size 1 is button, others add colliders. Only buttons
 				{
 					for(int i = 1;i<Splits.Length;i++)
-					if(Splits[i].ToString().StartsWith("B"))
+					if(Splits[i].StartsWith("B"))
 					{
 						BoxCollider BC = (BoxCollider)QuadDummy.AddComponent("BoxCollider");
 						BC.center=new Vector3(0,0,0);
@@ -335,8 +335,8 @@ public partial class Menus : MonoBehaviour
 			LoadingWheel = Get("LoadingWheel").guiTexture;
 			LoadingText = Get("LoadingText").guiText;
 			LoadingMatchText = Get("LoadingMatchText").guiText;
-			LoadingExitButton = GUI.transform.Find("Loading").transform.Find("EXIT").gameObject;
-			LoadingDarkButton = GUI.transform.Find("Loading").transform.Find("DARK").gameObject;
+			LoadingExitButton = GUI.transform.Find("Loading").Find("EXIT").gameObject;
+			LoadingDarkButton = GUI.transform.Find("Loading").Find("DARK").gameObject;
 		}
 	}
 	public virtual void Loading(string TheText)

@@ -169,7 +169,7 @@ public partial class Menus : MonoBehaviour {
 	public virtual void RequestFailed() {Menu.Hid("Loading");}
 	public virtual void DataLoaded(string[] data) {
 		Menu.Hid("Loading");
-		int code=int.Parse(data[0].ToString());
+		int code=int.Parse(data[0]);
 		if(code==1) {
 			// success
 			SendMessage("PrizeClaimed",FirstPrize);
@@ -212,7 +212,7 @@ public partial class Menus : MonoBehaviour {
 					for(int d=(3+DataPos);d<Length;d++) {
 						float Amount=1;
 						float Num=-1;
-						if(float.TryParse(data[d],out Num)!=false) {if(0<Num) {Amount=Num;}}
+						if(float.TryParse(data[d],out Num)) {if(0<Num) {Amount=Num;}}
 						AllData+=sep+Amount;
 						sep=":";
 					}
@@ -238,9 +238,8 @@ public partial class Menus : MonoBehaviour {
 			
 			if(StorePrizeText!=null) {
 				if(TimeSinceLastPrize>TimeBetweenPrizes) { // otherwise countdown
-					float a=1;
 					Color c=StorePrizeText.material.color;
-					c.a=a;
+					c.a=1;
 					StorePrizeText.material.color=c;
 					StorePrizeText.text=Loc.L("CLAIM");
 				} else {
@@ -248,9 +247,8 @@ public partial class Menus : MonoBehaviour {
 					int Hours=(int)Mathf.Floor(TimeUntilNextPrize/60/60);
 					int Minutes=(int)Mathf.Floor((TimeUntilNextPrize/60)%60);
 					int Seconds=(int)(TimeUntilNextPrize%60);
-					float a=0.5f;
 					Color c=StorePrizeText.material.color;
-					c.a=a;
+					c.a=0.5f;
 					StorePrizeText.material.color=c;
 					
 					string ExtraZeroSec=string.Empty,ExtraZeroMin=string.Empty;
@@ -421,7 +419,7 @@ public partial class Menus : MonoBehaviour {
 					{
 						GameObject g=new GameObject();
 						g.AddComponent<Rank>();
-						Rank R=(Rank)g.GetComponent<Rank>();
+						Rank R=g.GetComponent<Rank>();
 						Level=R.PlayLevel;
 						R.PlayLevel=Gamer.GLe;
 						
@@ -483,7 +481,7 @@ public partial class Menus : MonoBehaviour {
 					
 					GameObject g=new GameObject();
 					g.AddComponent<Rank>();
-					Rank R=(Rank)g.GetComponent<Rank>();
+					Rank R=g.GetComponent<Rank>();
 					Level=R.PlayLevel;
 					R.PlayLevel=Gamer.GLe;
 					
@@ -512,8 +510,8 @@ public partial class Menus : MonoBehaviour {
 	}
 	
 	public virtual void StartMatch(string Message) {
-		Array DataSplit=System.Text.RegularExpressions.Regex.Split(Message,",,,,");
-		Array MatchInfo=((string)DataSplit[0]).ToString().Split(","[0]); // this is to prime the first 25 cards in another players deck
+		Array DataSplit=Regex.Split(Message,",,,,");
+		Array MatchInfo=((string)DataSplit[0]).Split(','); // this is to prime the first 25 cards in another players deck
 		
 		int TheNextMode=int.Parse((string)MatchInfo[0]);
 		OpponentDatabaseID=int.Parse((string)MatchInfo[1]);
@@ -525,7 +523,7 @@ public partial class Menus : MonoBehaviour {
 		if(DataSplit.length>2) {
 			// this period is in simulation
 			IsSim=true; 
-            MatchActionOpp=((string)DataSplit[2]).ToString();
+            MatchActionOpp=(string)DataSplit[2];
             NextMode=TheNextMode;
 			RandomSeed=OpponentSeed*-1;
 		} else {
@@ -540,7 +538,7 @@ public partial class Menus : MonoBehaviour {
 			StartCoroutine("RetainRandomSeed");
 		}
 		
-		Array DataSplit2=System.Text.RegularExpressions.Regex.Split(((string)DataSplit[1]).ToString(),",,,"); // for priming opponent cards
+		Array DataSplit2=Regex.Split((string)DataSplit[1],",,,"); // for priming opponent cards
 		SendMessage("MatchPrefixOpponent",DataSplit2);
 		SendMessage("BeginGame",NextMode);
 		FoundOpponent=true;
@@ -611,7 +609,7 @@ public partial class Menus : MonoBehaviour {
 				yield break;
 			}
 			if(RematchData.length>0) {
-				string CurrentData=((string)RematchData[0]).ToString(); // in this case, take parts of the message and break up into gameover message and then the data for the next match
+				string CurrentData=(string)RematchData[0]; // in this case, take parts of the message and break up into gameover message and then the data for the next match
 				RematchData.RemoveAt(0);
 				StartCoroutine_Auto(RematchRequestedByOpponent(CurrentData)); // because this rematch is a sim, we never get the data back, because we told the match to restart already
 			} else {
@@ -621,8 +619,8 @@ public partial class Menus : MonoBehaviour {
 						SendMessage("RematchDeniedByOpponent",SendMessageOptions.DontRequireReceiver);
 					} else {
 						RematchData=new Array(); // clear data
-						RematchData=System.Text.RegularExpressions.Regex.Split(Call.text,",,,,,,,,");
-						string CurrentData=((string)RematchData[0]).ToString(); // in this case, take parts of the message and break up into gameover message and then the data for the next match
+						RematchData=Regex.Split(Call.text,",,,,,,,,");
+						string CurrentData=(string)RematchData[0]; // in this case, take parts of the message and break up into gameover message and then the data for the next match
 						RematchData.RemoveAt(0);
 					StartCoroutine_Auto(RematchRequestedByOpponent(CurrentData));
 					}
@@ -655,7 +653,7 @@ public partial class Menus : MonoBehaviour {
 		if(Get("GameOverRematchText")!=null) {Get("GameOverRematchText").guiText.material.color=new Color(0.25f,0.25f,0.25f,0.5f);}
 	}
 	public virtual void RematchStart(string Message) { // permitted to use other game object
-		Boolean UsingWWWRematch=true; // local vs wwwrequest (cloud) sim
+		bool UsingWWWRematch=true; // local vs wwwrequest (cloud) sim
 		
 		HidRec("GameOver");
 		IsRematch=true;
@@ -690,7 +688,7 @@ public partial class Menus : MonoBehaviour {
 	}
 
 	// server/backend stuff that doesn't really fit anywhere else
-    public static System.Collections.IEnumerator InitializeGameCenter(int GameCenterWaitTime) { // pause to let the user see an opening ad
+    public static IEnumerator InitializeGameCenter(int GameCenterWaitTime) { // pause to let the user see an opening ad
 		yield return null; // just a safety
 		if(AndroidStorefront()==AndroidStorefronts.Google) {
 			GooglePlayGames.PlayGamesPlatform.DebugLogEnabled=true;

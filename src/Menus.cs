@@ -741,7 +741,7 @@ public partial class Menus : MonoBehaviour
 	public virtual IEnumerator LoadGame(int Mode)
 	{
 		Menus.LoadingGame = true;
-		base.SendMessage("LoadingGame", SendMessageOptions.DontRequireReceiver);
+		SendMessage("LoadingGame", SendMessageOptions.DontRequireReceiver);
 		if (LoadingMatchText != null)
 		{
 			LoadingMatchText.text = string.Empty;
@@ -792,14 +792,14 @@ public partial class Menus : MonoBehaviour
 		{
 			FoundOpponent = false;
 		}
-		((Game)base.GetComponent(typeof(Game))).StopAllCoroutines();
-		base.SendMessage("ResetVariables", SendMessageOptions.DontRequireReceiver);
+		GetComponent<Game>().StopAllCoroutines();
+		SendMessage("ResetVariables", SendMessageOptions.DontRequireReceiver);
 		// The fade-in is started but not awaited, so SetupGame runs while the screen fades back
 		// in.
 		StartCoroutine(Fade(0f));
 		// LoadingGame is cleared before SetupGame, so setup code sees loading as finished.
 		Menus.LoadingGame = false;
-		base.SendMessage("SetupGame", Mode, SendMessageOptions.DontRequireReceiver);
+		SendMessage("SetupGame", Mode, SendMessageOptions.DontRequireReceiver);
 	}
 	
 	public static void GenerateRandom()
