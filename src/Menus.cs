@@ -251,150 +251,59 @@ public partial class Menus : MonoBehaviour
 	/// need.
 	/// </summary>
 	[NonSerialized]
-	public static string VRTextureShaderString = string.Concat(new object[]
-	{
-		string.Concat(new object[]
-		{
-			string.Concat(new object[]
-			{
-				string.Concat(new object[]
-				{
-					string.Concat(new object[]
-					{
-						string.Concat(new object[]
-						{
-							string.Concat(new object[]
-							{
-								string.Concat(new object[]
-								{
-									string.Concat(new object[]
-									{
-										string.Concat(new object[]
-										{
-											string.Concat(new object[]
-											{
-												string.Concat(new object[]
-												{
-													string.Concat(new object[]
-													{
-														string.Concat(new object[]
-														{
-															string.Concat(new object[]
-															{
-																string.Concat(new object[]
-																{
-																	string.Concat(new object[]
-																	{
-																		string.Concat(new object[]
-																		{
-																			string.Concat(new object[]
-																			{
-																				"Shader \"Mobile/Transparent/Vertex Color Simple\" {\n",
-																				"Properties {\n"
-																			}),
-																			"_Color (\"Main Color\", Color) = (1,1,1,1)\n"
-																		}),
-																		"_MainTex (\"Base (RGB) Trans (A)\", 2D) = \"white\" {}\n"
-																	}),
-																	"}\n"
-																}),
-																"Category {\n"
-															}),
-															"Tags {\"Queue\"=\"Transparent\" \"IgnoreProjector\"=\"True\" \"RenderType\"=\"Transparent\"}\n"
-														}),
-														"ZWrite Off\n"
-													}),
-													"ZTest Always\n"
-												}),
-												"Alphatest Greater 0\n"
-											}),
-											"Blend SrcAlpha OneMinusSrcAlpha\n"
-										}),
-										"SubShader {\n"
-									}),
-									"Material {\n"
-								}),
-								"Diffuse [_Color]\n"
-							}),
-							"Ambient [_Color]\n"
-						}),
-						"}\n"
-					}),
-					"Pass {\n"
-				}),
-				"ColorMaterial AmbientAndDiffuse\n"
-			}),
-			"Fog { Mode Off }\n"
-		}),
-		"Lighting Off\n",
-	"SetTexture [_MainTex] {",
-	"Combine texture * primary, texture * primary",
-	"}",
-	"SetTexture [_MainTex] {",
-	"constantColor [_Color]",
-	"Combine previous * constant DOUBLE, previous * constant",
-	"}",
-	"}",
-	"}",
-	"}",
-	"}"
-	});
+	public static string VRTextureShaderString =
+		"Shader \"Mobile/Transparent/Vertex Color Simple\" {\n" +
+		"Properties {\n" +
+		"_Color (\"Main Color\", Color) = (1,1,1,1)\n" +
+		"_MainTex (\"Base (RGB) Trans (A)\", 2D) = \"white\" {}\n" +
+		"}\n" +
+		"Category {\n" +
+		"Tags {\"Queue\"=\"Transparent\" \"IgnoreProjector\"=\"True\" \"RenderType\"=\"Transparent\"}\n" +
+		"ZWrite Off\n" +
+		"ZTest Always\n" +
+		"Alphatest Greater 0\n" +
+		"Blend SrcAlpha OneMinusSrcAlpha\n" +
+		"SubShader {\n" +
+		"Material {\n" +
+		"Diffuse [_Color]\n" +
+		"Ambient [_Color]\n" +
+		"}\n" +
+		"Pass {\n" +
+		"ColorMaterial AmbientAndDiffuse\n" +
+		"Fog { Mode Off }\n" +
+		"Lighting Off\n" +
+		"SetTexture [_MainTex] {" +
+		"Combine texture * primary, texture * primary" +
+		"}" +
+		"SetTexture [_MainTex] {" +
+		"constantColor [_Color]" +
+		"Combine previous * constant DOUBLE, previous * constant" +
+		"}" +
+		"}" +
+		"}" +
+		"}" +
+		"}";
 	
 	private Shader VRTextShader;
 	
 	[NonSerialized]
-	public static string VRTextShaderString = string.Concat(new object[]
-	{
-		string.Concat(new object[]
-		{
-			string.Concat(new object[]
-			{
-				string.Concat(new object[]
-				{
-					string.Concat(new object[]
-					{
-						string.Concat(new object[]
-						{
-							string.Concat(new object[]
-							{
-								string.Concat(new object[]
-								{
-									string.Concat(new object[]
-									{
-										string.Concat(new object[]
-										{
-											string.Concat(new object[]
-											{
-												string.Concat(new object[]
-												{
-													"Shader \"GUI/3D Text Shader\" {\n",
-													"Properties {\n"
-												}),
-												"_MainTex (\"Font Texture\", 2D) = \"white\" {}\n"
-											}),
-											"_Color (\"Text Color\", Color) = (1,1,1,1)\n"
-										}),
-										"}\n"
-									}),
-									"SubShader {\n"
-								}),
-								"Tags { \"Queue\"=\"Transparent\" \"IgnoreProjector\"=\"True\" \"RenderType\"=\"Transparent\" }\n"
-							}),
-							"Lighting Off Cull Off ZWrite Off Fog { Mode Off }\n"
-						}),
-						"ZTest Always\n"
-					}),
-					"Blend SrcAlpha OneMinusSrcAlpha\n"
-				}),
-				"Pass {\n"
-			}),
-			"Color [_Color]\n"
-		}),
-		"SetTexture [_MainTex] {\n",
-	"combine primary, texture * primary\n",
-	"}\n",
-	"}}}"
-	});
+	public static string VRTextShaderString =
+		"Shader \"GUI/3D Text Shader\" {\n" +
+		"Properties {\n" +
+		"_MainTex (\"Font Texture\", 2D) = \"white\" {}\n" +
+		"_Color (\"Text Color\", Color) = (1,1,1,1)\n" +
+		"}\n" +
+		"SubShader {\n" +
+		"Tags { \"Queue\"=\"Transparent\" \"IgnoreProjector\"=\"True\" \"RenderType\"=\"Transparent\" }\n" +
+		"Lighting Off Cull Off ZWrite Off Fog { Mode Off }\n" +
+		"ZTest Always\n" +
+		"Blend SrcAlpha OneMinusSrcAlpha\n" +
+		"Pass {\n" +
+		"Color [_Color]\n" +
+		"SetTexture [_MainTex] {\n" +
+		"combine primary, texture * primary\n" +
+		"}\n" +
+		"}}}";
 	
 	private GameObject VRDot;
 	
