@@ -1,4 +1,4 @@
-// Issue 3's jobs and rules.
+// The jobs and rules of the menus themselves.
 using System;
 using UnityEngine;
 using Xunit;
